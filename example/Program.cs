@@ -18,6 +18,7 @@ public class Scene
     public Image SatisfactionBar { get; private set; }
     public GameObject BlackScreen { get; private set; }
     public GameObject Credits { get; private set; }
+    public GameObject Clouds { get; private set; }
     public Transform Body { get; private set; }
     public Transform Marker { get; private set; }
     public Transform DragBaby { get; private set; }
@@ -70,9 +71,10 @@ public class Scene
         CircleCollider2D _dragBaby = Add<CircleCollider2D>("DragBaby");
         _dragBaby.gameObject.tag = "Baby";
         _scene.DragBaby = _dragBaby.transform;
+        _scene.Clouds = new GameObject("Clouds");
 
         SetFields(Add<GameplayController>("GameplayController"), ("m_sceneText", _scene.SceneText), ("m_vhsDateTxt", _scene.VhsDateText),
-            ("m_CreditsObj", _credits), ("m_toggleObjects", new[] { new GameObject("Clouds"), new GameObject("Room") }),
+            ("m_CreditsObj", _credits), ("m_toggleObjects", new[] { _scene.Clouds, new GameObject("Room") }),
             ("m_BabyPointTransform", _scene.Marker), ("m_SatisfactionBar", _scene.SatisfactionBar), ("m_BlackScreen", _scene.BlackScreen),
             ("m_vhsBackgroundObj", new GameObject("VhsBackground")), ("m_BabyTransform", _scene.Body), ("m_BabyDragTransform", _scene.DragBaby));
         PlayerLoop.RunFrame();

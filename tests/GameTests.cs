@@ -75,8 +75,12 @@ public class GameTests
         Run(_scene, "mouse 960 540\nwait 0.5");
         Assert.InRange(_scene.SatisfactionBar.fillAmount, 0.16f, 0.19f);
 
-        Run(_scene, "mouse 960 756\nwait 8");
+        // The clouds show once the bar is full, and the room again in the next scene.
+        Run(_scene, "mouse 960 756\nwait 3");
+        Assert.True(_scene.Clouds.activeSelf);
+        Run(_scene, "wait 5");
         Assert.Equal("Scene 1", _scene.SceneText.text);
+        Assert.False(_scene.Clouds.activeSelf);
         Assert.Contains("audio: sound sceneSuccess", _console.ToString());
     }
 

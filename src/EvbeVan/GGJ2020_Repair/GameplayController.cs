@@ -174,7 +174,7 @@ namespace EvbeVan.GGJ2020_Repair
             }
                     
             // Restores the not-complete set, the reverse of TransitionToCloudsSequence.
-            setToggleObjectsActive(false);
+            setToggleObjectsActive(true);
             m_SatisfactionBar.fillAmount = 0;
         }
         IEnumerator LevelFlowSequence()
@@ -293,7 +293,7 @@ namespace EvbeVan.GGJ2020_Repair
            
             m_vhsBackgroundObj.SetActive(false);
       
-            setToggleObjectsActive(true);   
+            setToggleObjectsActive(false);   
         }
 
         /// <summary>
