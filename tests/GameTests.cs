@@ -144,10 +144,12 @@ public class GameTests
     }
 
     [Fact]
-    public void F9WritesNumberedScreenshotsAndEscapeQuits()
+    public void F9WritesNumberedScreenshotsInTheCurrentFolderAndEscapeQuits()
     {
+        // The saves go to the scene's folder, the screenshots to the folder the game runs from.
+        Scene _scene = Scene.Build(NewFolder());
         string _folder = NewFolder();
-        Scene _scene = Scene.Build(_folder);
+        Directory.SetCurrentDirectory(_folder);
 
         Run(_scene, "key F9\nkey F9\nkey Escape\nkey F9");
         Assert.True(File.Exists(Path.Combine(_folder, "Screenshot100.png")));
@@ -177,6 +179,7 @@ public class GameTests
     {
         string _folder = NewFolder();
         Scene _scene = Scene.Build(_folder);
+        Directory.SetCurrentDirectory(_folder);
         GameController _first = GameController.instance;
         AudioController _newestAudio = new GameObject("AudioController").AddComponent<AudioController>();
         new GameObject("GameController").AddComponent<GameController>();

@@ -109,11 +109,11 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// There is no renderer: writes a blank 1x1 PNG of that name in dataPath
+        /// There is no renderer: writes a blank 1x1 PNG of that name, a relative one in the current folder
         /// </summary>
         public static void CaptureScreenshot(string _FileName)
         {
-            File.WriteAllBytes(Path.Combine(dataPath, _FileName), Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNgAAAAAgABSK+kcQAAAABJRU5ErkJggg=="));
+            File.WriteAllBytes(_FileName, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAAAAAA6fptVAAAACklEQVR4nGNgAAAAAgABSK+kcQAAAABJRU5ErkJggg=="));
         }
     }
 

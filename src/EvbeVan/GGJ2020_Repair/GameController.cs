@@ -71,9 +71,9 @@ namespace EvbeVan.GGJ2020_Repair
                 int _screenshotIndex = 100;
                 string getScreenshotString = "Screenshot{0}.png";
 
-                // Starts at 100 and counts up past file names already present under
-                // Application.dataPath.
-                while (File.Exists(Application.dataPath + string.Format("/" + getScreenshotString, _screenshotIndex)))
+                // Starts at 100 and counts up past file names already present in the current
+                // folder, where the relative name below is saved.
+                while (File.Exists(string.Format(getScreenshotString, _screenshotIndex)))
                 {
                     _screenshotIndex++;
                 }
