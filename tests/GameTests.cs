@@ -30,15 +30,15 @@ public class GameTests
     static void WinMenu(Scene _Scene) => Run(_Scene, "mouse 960 324\ndown\nmouse 960 756\nwait 8");
 
     /// <summary>
-    /// Runs frames, the held mouse following the marker while it shows, until the condition holds
+    /// Runs frames, the held mouse following the hidden body while the screen is black, until the condition holds
     /// </summary>
     static void PlayUntil(Scene _Scene, Func<bool> _Done)
     {
         for (int j = 0; j < 60 * 120 && !_Done(); j++)
         {
-            if (_Scene.Marker.gameObject.activeSelf)
+            if (_Scene.BlackScreen.activeSelf)
             {
-                Input.mousePosition = new Vector3(960f + _Scene.Marker.position.x * 108f, 540f + _Scene.Marker.position.y * 108f, 0f);
+                Input.mousePosition = new Vector3(960f + _Scene.Body.position.x * 108f, 540f + _Scene.Body.position.y * 108f, 0f);
             }
             PlayerLoop.RunFrame();
         }
@@ -94,6 +94,13 @@ public class GameTests
         // On the body while it shows, the bar does not move.
         Run(_scene, "mouse 312 756\nwait 1");
         Assert.Equal(0f, _scene.SatisfactionBar.fillAmount);
+
+        // During a cut the marker stays at the last point the body reached while it walks on hidden.
+        PlayUntil(_scene, () => _scene.BlackScreen.activeSelf);
+        Vector2 _vanished = _scene.Marker.position;
+        Run(_scene, "wait 0.2");
+        Assert.Equal(_vanished, (Vector2)_scene.Marker.position);
+        Assert.NotEqual(_vanished, (Vector2)_scene.Body.position);
 
         PlayUntil(_scene, () => _scene.SceneText.text == "Scene 2");
         Assert.Equal(1, GameController.instance.PlayerData.CurrentLevel);

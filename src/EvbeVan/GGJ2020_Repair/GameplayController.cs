@@ -361,8 +361,6 @@ namespace EvbeVan.GGJ2020_Repair
                     // The bar only moves while the screen is black; otherwise it keeps its value.
                     if (m_BlackScreen.activeSelf)
                     {
-                        // The marker follows the hidden body during a cut.
-                        m_BabyPointTransform.position = m_BabyTransform.position;
                         isCorrect = Vector2.Distance(m_BabyDragTransform.position, m_BabyTransform.position) < m_setCorrectDistance;
                         m_SatisfactionBar.fillAmount = Mathf.MoveTowards(m_SatisfactionBar.fillAmount, isCorrect ? 1f : 0f,
                         Time.deltaTime * (isCorrect ? m_correctDistanceOffset : m_incorrectDistanceOffset));
