@@ -4,7 +4,6 @@ using LitJson;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using TMPro;
 
 namespace EvbeVan.GGJ2020_Repair
 {
@@ -94,7 +93,7 @@ namespace EvbeVan.GGJ2020_Repair
             // list, and the list is empty if Level_1 is missing.
             while (true)
             {
-                var getObj = Resources.Load<SingleLevel>("Levels/" + "Level_" + j.ToString());
+                var getObj = Resources.Load<SingleLevel>("Levels/Level_" + j);
                 if (getObj != null)
                 {
                     m_Levels.Add(getObj);
@@ -119,7 +118,7 @@ namespace EvbeVan.GGJ2020_Repair
             {
                 case PlayerDataState.Save:
                     // Stored as Base64 of the encrypted JSON so it fits in a PlayerPrefs string.
-                    PlayerPrefs.SetString(getKey, AESEncryption(JsonMapper.ToJson(m_PlayerData) + "", true));
+                    PlayerPrefs.SetString(getKey, AESEncryption(JsonMapper.ToJson(m_PlayerData), true));
                     break;
                 case PlayerDataState.Load:
                     // Without a saved key the default PlayerData stays, so CurrentLevel is 0.
@@ -147,7 +146,7 @@ namespace EvbeVan.GGJ2020_Repair
             // The 32 bytes give a 256-bit key.
             byte[] _Key = Encoding.UTF8.GetBytes("12345678901234567890123456789012");
 
-            byte[] _Output = _ToEncrypt ? Encoding.UTF8.GetBytes(_GetString) : System.Convert.FromBase64String(_GetString);
+            byte[] _Input = _ToEncrypt ? Encoding.UTF8.GetBytes(_GetString) : System.Convert.FromBase64String(_GetString);
 
             RijndaelManaged RMCrypto = new RijndaelManaged();
             RMCrypto.Key = _Key;
@@ -157,9 +156,9 @@ namespace EvbeVan.GGJ2020_Repair
 
             ICryptoTransform getTransformer = _ToEncrypt ? RMCrypto.CreateEncryptor() : RMCrypto.CreateDecryptor();
 
-            byte[] _Results = getTransformer.TransformFinalBlock(_Output, 0, _Output.Length);
+            byte[] _Results = getTransformer.TransformFinalBlock(_Input, 0, _Input.Length);
 
-            return _ToEncrypt ? System.Convert.ToBase64String(_Results, 0, _Results.Length) : Encoding.UTF8.GetString(_Results);
+            return _ToEncrypt ? System.Convert.ToBase64String(_Results) : Encoding.UTF8.GetString(_Results);
         }
 
     }
