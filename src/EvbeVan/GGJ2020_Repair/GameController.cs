@@ -30,7 +30,7 @@ namespace EvbeVan.GGJ2020_Repair
             get { return m_Levels; }
         }
 
-        public Vector2 getMouseScreenPos
+        public Vector2 getMouseWorldPos
         {
             get { return m_CameraComponent.ScreenToWorldPoint(Input.mousePosition); }
         }

@@ -397,7 +397,7 @@ namespace EvbeVan.GGJ2020_Repair
         {
             if (m_isBabyDragging)
             {
-                m_BabyDragTransform.position = GameController.instance.getMouseScreenPos + m_BabyDragOffset;
+                m_BabyDragTransform.position = GameController.instance.getMouseWorldPos + m_BabyDragOffset;
 
                 // Keeps the figure inside x ±8.6 and y −3.4 to 4.
                 m_BabyDragTransform.position = new Vector2(Mathf.Clamp(m_BabyDragTransform.position.x, -8.6f, 8.6f),
@@ -406,7 +406,7 @@ namespace EvbeVan.GGJ2020_Repair
 
             if (Input.GetMouseButtonDown(0) && !m_isBabyDragging)
             {
-                Vector2 getMousePos = GameController.instance.getMouseScreenPos;
+                Vector2 getMousePos = GameController.instance.getMouseWorldPos;
                 // A zero-direction ray only hits colliders under the cursor point.
                 RaycastHit2D getRayHit = Physics2D.Raycast(getMousePos, Vector2.zero);
                 if (getRayHit.collider != null)
