@@ -21,9 +21,9 @@ namespace EvbeVan.GGJ2020_Repair
 
         SingleLevel m_CurrentLevel;
 
-        float m_setCorrectDistance;
-        float m_correctDistanceOffset;
-        float m_incorrectDistanceOffset;
+        float m_correctDistance;
+        float m_correctFillRate;
+        float m_incorrectDrainRate;
         float m_babyMoveSpeed;
 
         int m_currentPoint;
@@ -123,9 +123,9 @@ namespace EvbeVan.GGJ2020_Repair
             float getProgress = GameController.instance.PlayerData.CurrentLevel / ((float)GameController.instance.Levels.Count);
 
             // Later levels need a closer drop, fill faster, drain faster and move the body faster.
-            m_setCorrectDistance = Mathf.Lerp(1.3f, 0.6f, getProgress);
-            m_correctDistanceOffset = Mathf.Lerp(0.225f, 0.45f, getProgress);
-            m_incorrectDistanceOffset = Mathf.Lerp(0.175f, 0.5f, getProgress);
+            m_correctDistance = Mathf.Lerp(1.3f, 0.6f, getProgress);
+            m_correctFillRate = Mathf.Lerp(0.225f, 0.45f, getProgress);
+            m_incorrectDrainRate = Mathf.Lerp(0.175f, 0.5f, getProgress);
             m_babyMoveSpeed = Mathf.Lerp(2.5f, 4f, getProgress);
             m_isComplete = false;
             AudioController.instance.PlayMusic(AudioEnum.GameMusic);
@@ -361,9 +361,9 @@ namespace EvbeVan.GGJ2020_Repair
                     // The bar only moves while the screen is black; otherwise it keeps its value.
                     if (m_BlackScreen.activeSelf)
                     {
-                        isCorrect = Vector2.Distance(m_BabyDragTransform.position, m_BabyTransform.position) < m_setCorrectDistance;
+                        isCorrect = Vector2.Distance(m_BabyDragTransform.position, m_BabyTransform.position) < m_correctDistance;
                         m_SatisfactionBar.fillAmount = Mathf.MoveTowards(m_SatisfactionBar.fillAmount, isCorrect ? 1f : 0f,
-                        Time.deltaTime * (isCorrect ? m_correctDistanceOffset : m_incorrectDistanceOffset));
+                        Time.deltaTime * (isCorrect ? m_correctFillRate : m_incorrectDrainRate));
 
                         if (m_SatisfactionBar.fillAmount == 1f)
                         {
