@@ -71,7 +71,6 @@ namespace UnityEngine
 
         public string tag { get; set; } = "Untagged";
         public bool activeSelf { get; private set; } = true;
-        public GameObject gameObject => this;
         public Transform transform => (Transform)m_Components[0];
 
         public void SetActive(bool _Value)

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -226,7 +225,7 @@ namespace EvbeVan.GGJ2020_Repair
                     while ((Vector2)m_BabyTransform.position != _expectedPos)
                     {                  
                         yield return new WaitForEndOfFrame();
-                        m_BabyTransform.position = Vector2.MoveTowards(m_BabyTransform.position, _getPoints[m_currentPoint + 1].PointPos, Time.deltaTime * m_babyMoveSpeed);
+                        m_BabyTransform.position = Vector2.MoveTowards(m_BabyTransform.position, _expectedPos, Time.deltaTime * m_babyMoveSpeed);
                     }
 
                     m_currentPoint++;
@@ -288,7 +287,7 @@ namespace EvbeVan.GGJ2020_Repair
          
             EffectsController.instance.setDigitalGlitch(0.75f);
             yield return new WaitForSeconds(1f);
-            m_BlackScreen.gameObject.SetActive(false);
+            m_BlackScreen.SetActive(false);
             EffectsController.instance.setDigitalGlitch(0.015f);
            
             m_vhsBackgroundObj.SetActive(false);
